@@ -42,13 +42,13 @@ public class AndroidTouch : MonoBehaviour {
 				}
 				if (Input.touches[0].phase == TouchPhase.Moved)
 				{
-					// Each swipe axis is scaled by frame time and Speed, then clamped near 30, so
+					// Each swipe axis is scaled by frame time and Speed, then clamped at 30, so
 					// a fast swipe caps velocity at 30 while a slow one passes through unchanged.
 					if (Input.touches[0].deltaPosition.x * Time.deltaTime * Speed > 30 && Input.touches[0].deltaPosition.y * Time.deltaTime * Speed > 30)
 					{
 						Tps.GetComponent<Rigidbody>().velocity = new Vector3(30, 0, 30);
 					}
-					else if (Input.touches[0].deltaPosition.x * Time.deltaTime * Speed > 25)
+					else if (Input.touches[0].deltaPosition.x * Time.deltaTime * Speed > 30)
 					{
 						Tps.GetComponent<Rigidbody>().velocity = new Vector3(30, 0, Input.touches[0].deltaPosition.y * Time.deltaTime * Speed);
 					}

@@ -84,4 +84,16 @@ public class GameTests : IDisposable
         Assert.True(float.Parse(Text("Times")) > float.Parse(time));
         Assert.False(game.StartPanel.activeSelf);
     }
+
+    [Fact]
+    public void ASwipeSetsTheBallsVelocityClampedAt30()
+    {
+        Rigidbody ball = Program.Find<Rigidbody>("Tps");
+        Run("swipe 90 -20");
+        Assert.Equal(27, ball.velocity.x, 3);
+        Assert.Equal(-6, ball.velocity.z, 3);
+        Assert.Equal(ball.velocity.ToString(), Text("speed"));
+        Run("swipe 200 0");
+        Assert.Equal(30, ball.velocity.x);
+    }
 }

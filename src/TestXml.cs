@@ -30,6 +30,29 @@ public class TestXml : MonoBehaviour
         SetFileToPersistent();
         // Loading must follow the copy, because doc.Load needs the file to be present.
         LoadXml();
+        foreach (GameObject btn in new[] { saveBtn, changeBtn, readBtn })
+        {
+            btn.GetComponent<Button>().onClick.AddListener(() => OnBtnClick(btn));
+        }
+    }
+    /// <summary>
+    /// 点击任一按钮：点击次数加一，再用IsBtn找出被点击的按钮，执行它的方法
+    /// </summary>
+    void OnBtnClick(GameObject target)
+    {
+        tapCount++;
+        if (IsBtn(target, saveBtn.name))
+        {
+            SaveXml();
+        }
+        else if (IsBtn(target, readBtn.name))
+        {
+            ReadXml();
+        }
+        else if (IsBtn(target, changeBtn.name))
+        {
+            ControlInputBtn();
+        }
     }
     void SetFileToPersistent()
     {

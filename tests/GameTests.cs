@@ -96,4 +96,15 @@ public class GameTests : IDisposable
         Run("swipe 200 0");
         Assert.Equal(30, ball.velocity.x);
     }
+
+    [Fact]
+    public void TheXmlFilePanelCopiesTheResourceAndItsButtonsWork()
+    {
+        Assert.Contains("<child>Hello XML</child>", File.ReadAllText(Path.Combine(folder, "test.xml")));
+        Run("click changeBtn");
+        Assert.False(Program.Find<Text>("inputBox").enabled);
+        Run("click changeBtn", "click readBtn");
+        Assert.True(Program.Find<Text>("inputBox").enabled);
+        Assert.Equal("Hello XML 3", Text("result"));
+    }
 }

@@ -6,15 +6,15 @@ public class playerPrefs : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
              // GetString returns an empty string for a missing key, so empty means the key was
-             // never set. This reads "hahah", a key that Writename does not write.
-             if (PlayerPrefs.GetString("hahah") == string.Empty)
+             // never set. This reads "username", the key that Writename writes.
+             if (PlayerPrefs.GetString("username") == string.Empty)
              {
                  print("给自己取一个霸气的名字啊");
              }
              else
              {
                  print("老夫聊发少年狂");
-                 print("这里面居然有值：  " + PlayerPrefs.GetString("hahah"));
+                 print("这里面居然有值：  " + PlayerPrefs.GetString("username"));
             }
     }
 	

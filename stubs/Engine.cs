@@ -98,7 +98,7 @@ namespace UnityEngine
             }
         }
 
-        public static void Safely(Action action)
+        internal static void Safely(Action action)
         {
             try { action(); }
             catch (Exception e) { Debug.Log(e); }

@@ -170,7 +170,8 @@ public class GameTests : IDisposable
         Assert.False(game.NanDu[0].activeSelf);
         Run("click Next");
         Grow();
-        Assert.Equal((13f, 13f), (Program.Find<NextGame>("End(Clone)").transform.position.x, Program.Find<NextGame>("End(Clone)").transform.position.z));
+        Vector3 exit = Program.Find<NextGame>("End(Clone)").transform.position;
+        Assert.Equal((13f, 13f), (exit.x, exit.z));
         Run("frames 5", "click ReFlash");
         Assert.Equal(string.Empty, Text("Times"));
         Grow();

@@ -44,6 +44,7 @@ public class DataManagetest : MonoBehaviour {
 
     IEnumerator WriteXML() {
         www = new WWW(wwwpath);
+        yield return www;
         if (www.error != null) {
             OutPutMessage.text = www.error;
             yield break;
@@ -51,7 +52,6 @@ public class DataManagetest : MonoBehaviour {
         else {
             OutPutMessage.text = "没有错误";
         }
-        yield return www;
         doc = new XmlDocument();
         doc.Load(wwwpath);
         OutPutMessage.text = "加载成功";

@@ -308,6 +308,9 @@ public class GameTests : IDisposable
         Assert.Equal("SampleUser", Text("TestOutPutMessage"));
         Run("click TestReBulidData", "frames 2", "click TestReadMessage", "frames 2");
         Assert.Equal("该节点不存在", Text("TestOutPutMessage"));
+        File.Delete(Path.Combine(folder, "userData.xml"));
+        Run("click TestAddMessage", "frames 2");
+        Assert.Contains("userData.xml", Text("TestOutPutMessage"));
     }
 
     [Fact]

@@ -152,9 +152,9 @@ public class DataManage : MonoBehaviour {
     }
     void Add() {
         nodelist = doc.SelectSingleNode("users").ChildNodes;//有多少个用户
-        // LocalPlayer is expected at index 1, after SampleUser. If a second child already exists,
-        // the file is only re-saved, so repeated calls never add another user.
-        if (nodelist[1] != null) {
+        // If a user named LocalPlayer already exists, the file is only re-saved, so repeated calls
+        // never add another user.
+        if (doc.SelectSingleNode("users/user[@name='LocalPlayer']") != null) {
             doc.Save(path);
             OutPutMessage.text = "信息添加成功";
             CreatMaze1.GetInstance().SetSizeButton();

@@ -182,11 +182,9 @@ public class CreatMaze1 : MonoBehaviour {
 				DrawTerrain();
 				Tps.transform.position = new Vector3(-Size, 1, -Size);
 				Tps.SetActive(true);
-				GameObject end;
 				// The exit goes at the largest X and Z floor positions seen, which need not be one
 				// single cell; with the first floor skipped this can be the far corner.
-				end= Instantiate(End, new Vector3(MaxX, 0, MaxZ), Quaternion.identity);
-				this.end = end;
+				end = Instantiate(End, new Vector3(MaxX, 0, MaxZ), Quaternion.identity);
 				StartPanel.transform.GetChild(0).GetComponent<Text>().text = "地图生成成功";
 				StartTime = true;
 				Invoke("DisappearPanel", 0.5f);

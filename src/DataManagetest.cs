@@ -17,7 +17,6 @@ public class DataManagetest : MonoBehaviour {
     // Use this for initialization
     void Start() {
         path = Application.persistentDataPath + "/userData.xml";
-        wwwpath = path;
         wwwpath = "file://" + path;
         print(path);
     }

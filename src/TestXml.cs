@@ -58,7 +58,7 @@ public class TestXml : MonoBehaviour
     {
         // Copies Resources/TestXml/testXml into persistentDataPath only on first run. Later
         // changes to the resource never reach an existing file.
-        System.IO.FileInfo fileInfo = new System.IO.FileInfo(path);
+        FileInfo fileInfo = new FileInfo(path);
         if (!fileInfo.Exists)
         {
             // ta is null if the resource is missing, and reading ta.text then throws.
